@@ -110,9 +110,9 @@ public class BallController : MonoBehaviour {
 			float aim = Mathf.Atan2(normalizedVelocity.z, normalizedVelocity.x) * 180 / Mathf.PI;
 			aim %= 360;
 			if(aim < 0) {
-				// For negative aim this gives 360 plus its magnitude, e.g. -30 becomes 390, which
-				// matches none of the bands below.
-				aim = 360 - aim;
+				// A negative aim is brought into 0..360, e.g. -1 becomes 359, so the bands below
+				// see it.
+				aim = 360 + aim;
 			}
 			bool rotFlag = false;
 			// Headings within 2 degrees of an axis are pushed 2 degrees away so the ball does not
