@@ -48,7 +48,7 @@ public static class Program {
 		StringBuilder status = new StringBuilder("frame " + Application.frameCount + " " + Application.loadedLevelName);
 		foreach(Text text in Scenes.texts) {
 			if(text != null && text.gameObject.activeInHierarchy) {
-				status.Append(" | " + text.name + "=" + text.text);
+				status.Append(" | " + text.gameObject.name + "=" + text.text);
 			}
 		}
 		status.Append(Position("Bar") + Position("Ball"));

@@ -113,7 +113,6 @@ namespace UnityEngine {
 		public T AddComponent<T>() where T : Component, new() {
 			T component = new T();
 			component.gameObject = this;
-			component.name = name;
 			components.Add(component);
 			return component;
 		}
@@ -161,12 +160,6 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Component {
 		internal bool started;
-
-		internal override Component CloneFor(GameObject owner) {
-			MonoBehaviour clone = (MonoBehaviour)base.CloneFor(owner);
-			clone.started = false;
-			return clone;
-		}
 
 		static Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 
@@ -379,7 +372,7 @@ namespace UnityEngine {
 		internal static List<Object> destroyed = new List<Object>();
 		static string pendingLevel;
 		static bool inFrame;
-		static Dictionary<long, Collider> contacts = new Dictionary<long, Collider>();
+		static HashSet<long> contacts = new HashSet<long>();
 
 		public static void Quit() {
 			quitRequested = true;
@@ -470,7 +463,7 @@ namespace UnityEngine {
 					colliders.Add(collider);
 				}
 			}
-			Dictionary<long, Collider> touching = new Dictionary<long, Collider>();
+			HashSet<long> touching = new HashSet<long>();
 			for(int i = 0; i < colliders.Count; i++) {
 				for(int j = i + 1; j < colliders.Count; j++) {
 					Collider a = colliders[i];
@@ -481,18 +474,18 @@ namespace UnityEngine {
 					long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
 					bool solid = !a.isTrigger && !b.isTrigger;
 					if(!a.Overlaps(b)) {
-						if(contacts.ContainsKey(key) && solid) {
+						if(contacts.Contains(key) && solid) {
 							Send(a, "OnCollisionExit", new Collision(b.gameObject));
 							Send(b, "OnCollisionExit", new Collision(a.gameObject));
 						}
 						continue;
 					}
-					touching[key] = b;
+					touching.Add(key);
 					if(solid) {
 						a.TurnAwayFrom(b);
 						b.TurnAwayFrom(a);
 					}
-					if(contacts.ContainsKey(key)) {
+					if(contacts.Contains(key)) {
 						continue;
 					}
 					if(solid) {
