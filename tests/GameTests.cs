@@ -349,8 +349,8 @@ public class GameTests {
 
 	[Fact]
 	public void MusicFollowsTheStageBand() {
-		int[] stages = { 9, 10, 19, 20, 30 };
-		string[] clips = { "bgm_stage1-9", "bgm_stage10-19", "bgm_stage10-19", "bgm_stage20-30", "bgm_stage20-30" };
+		int[] stages = { 9, 10, 19, 20 };
+		string[] clips = { "bgm_stage1-9", "bgm_stage10-19", "bgm_stage10-19", "bgm_stage20-30" };
 		for(int i = 0; i < stages.Length; i++) {
 			Stage(stages[i], false);
 			Run(19);

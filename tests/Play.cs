@@ -27,7 +27,7 @@ public static class Play {
 	/// <summary>
 	/// A new game at the stage, run through the ready sequence and the launch.
 	/// </summary>
-	public static CoreController Stage(int stage, bool launch = true) {
+	public static void Stage(int stage, bool launch = true) {
 		CoreController.selectStage = stage;
 		CoreController.initGame();
 		Load("TestProject");
@@ -35,7 +35,6 @@ public static class Play {
 			Run(171);
 			Run(1, "Space");
 		}
-		return GameObject.Find("Core").GetComponent<CoreController>();
 	}
 
 	public static GameObject Ball { get { return GameObject.Find("Ball"); } }
@@ -79,10 +78,10 @@ public static class Play {
 	/// <summary>
 	/// Sends the ball straight up into a block from just below it, and lets it part.
 	/// </summary>
-	public static void Shoot(GameObject block, float speed = 10f) {
+	public static void Shoot(GameObject block) {
 		Vector3 p = block.transform.position;
 		Ball.transform.position = new Vector3(p.x, 0.5f, p.z + 1.4f);
-		Ball.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, -speed);
+		Ball.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, -10f);
 		Run(5);
 	}
 }
