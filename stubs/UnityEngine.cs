@@ -452,25 +452,30 @@ namespace UnityEngine {
 
 		static void Physics() {
 			List<Collider> colliders = new List<Collider>();
+			List<bool> moving = new List<bool>();
 			foreach(GameObject go in GameObject.scene) {
+				if(!go.activeInHierarchy) {
+					continue;
+				}
 				Rigidbody body = go.GetComponent<Rigidbody>();
-				if(go.activeInHierarchy && body != null) {
+				if(body != null) {
 					go.transform.position.x += body.velocity.x / 60f;
 					go.transform.position.z += body.velocity.z / 60f;
 				}
 				Collider collider = go.GetComponent<Collider>();
-				if(go.activeInHierarchy && collider != null) {
+				if(collider != null) {
 					colliders.Add(collider);
+					moving.Add(body != null);
 				}
 			}
 			HashSet<long> touching = new HashSet<long>();
 			for(int i = 0; i < colliders.Count; i++) {
 				for(int j = i + 1; j < colliders.Count; j++) {
-					Collider a = colliders[i];
-					Collider b = colliders[j];
-					if(a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) {
+					if(!moving[i] && !moving[j]) {
 						continue;
 					}
+					Collider a = colliders[i];
+					Collider b = colliders[j];
 					long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
 					bool solid = !a.isTrigger && !b.isTrigger;
 					if(!a.Overlaps(b)) {
