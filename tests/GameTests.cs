@@ -118,8 +118,7 @@ public class GameTests {
 	public void BallOffTheBarFollowsTheHitOffset() {
 		Stage(1);
 		foreach(float offset in new float[] { 0f, 1f, -1f }) {
-			Ball.transform.position = new Vector3(offset, 0.5f, 25.8f);
-			Ball.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 10f);
+			Throw(offset, 25.8f, new Vector3(0f, 0f, 10f));
 			Run(6);
 			// Straight up is -90; a full half-width (2) of offset turns it 80 degrees.
 			Assert.Equal(-90f + offset * 40f, Heading(Ball.GetComponent<Rigidbody>().velocity), 2);
@@ -131,14 +130,12 @@ public class GameTests {
 	[Fact]
 	public void BallIsLostAtTheBackWallAndOutsideTheField() {
 		Stage(1);
-		Ball.transform.position = new Vector3(8f, 0.5f, 28.5f);
-		Ball.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 10f);
+		Throw(8f, 28.5f, new Vector3(0f, 0f, 10f));
 		Run(5);
 		Assert.True(CoreController.isDeath);
 
 		Stage(1);
-		Ball.transform.position = new Vector3(0f, 0.5f, -2.5f);
-		Ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		Throw(0f, -2.5f, Vector3.zero);
 		Run(1);
 		Assert.True(CoreController.isDeath);
 	}
@@ -148,8 +145,7 @@ public class GameTests {
 		Stage(1);
 		// Toward the right wall; off it the heading is -1 degree, along a block row.
 		float a = 179f * Mathf.Deg2Rad;
-		Ball.transform.position = new Vector3(-12f, 0.5f, 14f);
-		Ball.GetComponent<Rigidbody>().velocity = new Vector3(Mathf.Cos(a), 0f, -Mathf.Sin(a)) * 10f;
+		Throw(-12f, 14f, new Vector3(Mathf.Cos(a), 0f, -Mathf.Sin(a)) * 10f);
 		Run(4);
 		float heading = Heading(Ball.GetComponent<Rigidbody>().velocity);
 		Assert.True(Mathf.Abs(heading) >= 2f, "heading " + heading);

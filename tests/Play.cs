@@ -76,12 +76,19 @@ public static class Play {
 	}
 
 	/// <summary>
+	/// Puts the free ball at (x, 0.5, z) with the velocity given.
+	/// </summary>
+	public static void Throw(float x, float z, Vector3 velocity) {
+		Ball.transform.position = new Vector3(x, 0.5f, z);
+		Ball.GetComponent<Rigidbody>().velocity = velocity;
+	}
+
+	/// <summary>
 	/// Sends the ball straight up into a block from just below it, and lets it part.
 	/// </summary>
 	public static void Shoot(GameObject block) {
 		Vector3 p = block.transform.position;
-		Ball.transform.position = new Vector3(p.x, 0.5f, p.z + 1.4f);
-		Ball.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, -10f);
+		Throw(p.x, p.z + 1.4f, new Vector3(0f, 0f, -10f));
 		Run(5);
 	}
 }
