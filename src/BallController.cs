@@ -133,7 +133,7 @@ public class BallController : MonoBehaviour {
 				boundCount = 0;
 			}
 			if(rotFlag) {
-				Vector3 hitV = Quaternion.Euler(new Vector3(0f, aim, 0f)) * new Vector3(1f, 0f, 0f);
+				Vector3 hitV = Quaternion.Euler(new Vector3(0f, -aim, 0f)) * new Vector3(1f, 0f, 0f);
 				rigidBody.velocity = (hitV * speed);
 			}
 			else {

@@ -147,8 +147,8 @@ public class GameTests {
 		float a = 179f * Mathf.Deg2Rad;
 		Throw(-12f, 14f, new Vector3(Mathf.Cos(a), 0f, -Mathf.Sin(a)) * 10f);
 		Run(4);
-		float heading = Heading(Ball.GetComponent<Rigidbody>().velocity);
-		Assert.True(Mathf.Abs(heading) >= 2f, "heading " + heading);
+		// Pushed 2 degrees further from the row, still toward -z.
+		Assert.Equal(-3f, Heading(Ball.GetComponent<Rigidbody>().velocity), 1);
 		Assert.True(Ball.GetComponent<Rigidbody>().velocity.x > 0f);
 		Assert.Contains("wall", AudioSource.played);
 	}
