@@ -5,7 +5,12 @@ using static Play;
 
 public class GameTests {
 
-	static string Menu { get { return GameObject.Find("Menu").GetComponent<Text>().text; } }
+	/// <summary>
+	/// The text that the named object's Text shows.
+	/// </summary>
+	static string Shown(string name) {
+		return GameObject.Find(name).GetComponent<Text>().text;
+	}
 
 	[Fact]
 	public void TitleMenuPicksStageWithWrapThenStartsOrExits() {
@@ -23,9 +28,9 @@ public class GameTests {
 		Run(1, "Down");
 		Assert.Equal(29, CoreController.selectStage);
 		Run(21, "Right");
-		Assert.Equal("<  EXIT  >", Menu);
+		Assert.Equal("<  EXIT  >", Shown("Menu"));
 		Run(21, "Left");
-		Assert.Equal("<  START  >", Menu);
+		Assert.Equal("<  START  >", Shown("Menu"));
 		Run(1, "Space");
 		Run(30);
 		Assert.Equal("TestProject", Application.loadedLevelName);
@@ -178,7 +183,7 @@ public class GameTests {
 			Assert.Equal(i == 2 || i == 3, block != null);
 		}
 		Assert.Equal(29, CoreController.stageBlockCount);
-		Assert.Equal("" + score, GameObject.Find("Score").GetComponent<Text>().text);
+		Assert.Equal("" + score, Shown("Score"));
 
 		// An obstacle never breaks: 10 a hit.
 		GameObject obstacle = Block(1, 0);
@@ -280,7 +285,7 @@ public class GameTests {
 		Assert.Equal(5, CoreController.playerCount);
 		Run(1);
 		Assert.Equal(4, CoreController.playerCount);
-		Assert.Equal("4", GameObject.Find("Lives").GetComponent<Text>().text);
+		Assert.Equal("4", Shown("Lives"));
 		Assert.False(CoreController.isDeath);
 		Assert.Contains("respawn", AudioSource.played);
 		Assert.Equal(new Vector3(0f, 0.5f, 25.5f), Position("Ball"));
@@ -308,7 +313,7 @@ public class GameTests {
 	public void ContinueRestartsTheStageAndGameOverGoesToTitle() {
 		Stage(3);
 		LoseLastLife();
-		Assert.Equal("<  CONTINUE  >", GameObject.Find("ContinueMenu").GetComponent<Text>().text);
+		Assert.Equal("<  CONTINUE  >", Shown("ContinueMenu"));
 		Run(1, "Space");
 		Run(30);
 		Assert.Equal("TestProject", Application.loadedLevelName);
@@ -319,7 +324,7 @@ public class GameTests {
 		Run(172);
 		LoseLastLife();
 		Run(21, "Right");
-		Assert.Equal("<  GAME OVER  >", GameObject.Find("ContinueMenu").GetComponent<Text>().text);
+		Assert.Equal("<  GAME OVER  >", Shown("ContinueMenu"));
 		Run(1, "Space");
 		Run(30);
 		Assert.Equal("Title", Application.loadedLevelName);
